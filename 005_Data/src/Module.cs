@@ -70,6 +70,23 @@ internal class Module
     [SuppressUnmanagedCodeSecurity]
     public static extern unsafe int __CxxExceptionFilter(void* exceptionPointers, void* type, int adjectives, void* buildObject);
     
+    /// <summary>
+    /// The checksum of the named file as CheckSumMappedFile computes it: the bytes taken as
+    /// little-endian 16-bit words, summed with each carry folded back into the low 16 bits, plus
+    /// the file's length. The file is read in managed code.
+    /// </summary>
+    public static unsafe uint ComputeFileCheckSum(sbyte* fileName)
+    {
+        byte[] data = System.IO.File.ReadAllBytes(new string(fileName));
+        uint sum = 0;
+        for (int i = 0; i < data.Length; i += 2)
+        {
+            sum += data[i] + (i + 1 < data.Length ? (uint)data[i + 1] << 8 : 0);
+            sum = (sum & 0xffff) + (sum >> 16);
+        }
+        return sum + (uint)data.Length;
+    }
+
     [DllImport("NOLIB.DLL", CallingConvention = CallingConvention.Winapi , SetLastError = true, PreserveSig = true)]
     [SuppressUnmanagedCodeSecurity]
     public static extern unsafe int b(void* address, uint length, void* target);

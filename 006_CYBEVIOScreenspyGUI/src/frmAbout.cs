@@ -7,10 +7,8 @@ using System.Threading;
 using CYBEVIO.UtilityLibrary.General.Tools;
 using CYBEVIO.Data;
 using CYBEVIO.Cryptography;
-using CYBEVIO.UtilityLibrary.Exceptions;
 using System.Text;
 using System.Security.Cryptography;
-using CYBEVIO.Screenspy.DesktopBL;
 using System.IO;
 using Microsoft.Win32;
 

@@ -42,82 +42,97 @@ namespace CYBEVIO.Tests
 		[Fact]
 		public void ItemsAreLaidOutFromTheTopAndAgainAfterARemoval()
 		{
-			Band band = BandOf("a", "b", "c");
-			Assert.Equal(new[] { 5, 75, 145 }, band.BandItems.Cast<BandItem>().Select(i => i.Top));
+			Ui.Run(() =>
+			{
+				Band band = BandOf("a", "b", "c");
+				Assert.Equal(new[] { 5, 75, 145 }, band.BandItems.Cast<BandItem>().Select(i => i.Top));
 
-			band.BandItems.Remove(band.BandItems[0]);
-			Assert.Equal(new[] { "b", "c" }, band.BandItems.Cast<BandItem>().Select(i => i.Text));
-			Assert.Equal(new[] { 5, 75 }, band.BandItems.Cast<BandItem>().Select(i => i.Top));
+				band.BandItems.Remove(band.BandItems[0]);
+				Assert.Equal(new[] { "b", "c" }, band.BandItems.Cast<BandItem>().Select(i => i.Text));
+				Assert.Equal(new[] { 5, 75 }, band.BandItems.Cast<BandItem>().Select(i => i.Top));
+			});
 		}
 
 		[Fact]
 		public void AClickNamesTheItemAndClearsTheOthersLook()
 		{
-			Band band = BandOf("a", "b", "c");
-			List<string> clicked = new List<string>();
-			band.ItemClicked += (s, e) => clicked.Add(e.Item.Text);
+			Ui.Run(() =>
+			{
+				Band band = BandOf("a", "b", "c");
+				List<string> clicked = new List<string>();
+				band.ItemClicked += (s, e) => clicked.Add(e.Item.Text);
 
-			Click(band.BandItems[0]);
-			Click(band.BandItems[2]);
+				Click(band.BandItems[0]);
+				Click(band.BandItems[2]);
 
-			Assert.Equal(new[] { "a", "c" }, clicked);
-			Assert.False(LooksClicked(band.BandItems[0]));
-			Assert.True(LooksClicked(band.BandItems[2]));
-			Assert.Null(band.SelectedItem);
+				Assert.Equal(new[] { "a", "c" }, clicked);
+				Assert.False(LooksClicked(band.BandItems[0]));
+				Assert.True(LooksClicked(band.BandItems[2]));
+				Assert.Null(band.SelectedItem);
+			});
 		}
 
 		[Fact]
 		public void WithShowSelectionOnlyTheLastClickedStaysSelected()
 		{
-			Band band = new Band();
-			band.ShowSelection = true;
-			band.BandItems = BandOf("a", "b").BandItems;
+			Ui.Run(() =>
+			{
+				Band band = new Band();
+				band.ShowSelection = true;
+				band.BandItems = BandOf("a", "b").BandItems;
 
-			Click(band.BandItems[0]);
-			Click(band.BandItems[1]);
+				Click(band.BandItems[0]);
+				Click(band.BandItems[1]);
 
-			Assert.False(band.BandItems[0].Selected);
-			Assert.True(band.BandItems[1].Selected);
-			Assert.Same(band.BandItems[1], band.SelectedItem);
+				Assert.False(band.BandItems[0].Selected);
+				Assert.True(band.BandItems[1].Selected);
+				Assert.Same(band.BandItems[1], band.SelectedItem);
+			});
 		}
 
 		[Fact]
 		public void TickingAnItemNamesItAsChecked()
 		{
-			Band band = BandOf("a", "b");
-			List<string> changes = new List<string>();
-			band.ItemCheckChanged += (s, e) => changes.Add(e.Item.Text + "=" + e.Item.Checked);
+			Ui.Run(() =>
+			{
+				Band band = BandOf("a", "b");
+				List<string> changes = new List<string>();
+				band.ItemCheckChanged += (s, e) => changes.Add(e.Item.Text + "=" + e.Item.Checked);
 
-			band.BandItems[1].Controls.OfType<CheckBox>().Single().Checked = true;
+				band.BandItems[1].Controls.OfType<CheckBox>().Single().Checked = true;
 
-			Assert.Equal(new[] { "b=True" }, changes);
+				Assert.Equal(new[] { "b=True" }, changes);
+			});
 		}
 
 		[Fact]
 		public void NumericUpDownExClampsTypedTextOnEnterAndStepsWithinTheRange()
 		{
-			NumericUpDownEx number = new NumericUpDownEx();
-			number.Maximum = 10;
-			int changes = 0;
-			number.ValueChanged += (s, e) => changes++;
-			TextBox text = number.Controls.OfType<TextBox>().Single();
-			VScrollBar scroll = number.Controls.OfType<VScrollBar>().Single();
+			Ui.Run(() =>
+			{
+				NumericUpDownEx number = new NumericUpDownEx();
+				number.Maximum = 10;
+				int changes = 0;
+				number.ValueChanged += (s, e) => changes++;
+				TextBox text = number.Controls.OfType<TextBox>().Single();
+				VScrollBar scroll = number.Controls.OfType<VScrollBar>().Single();
 
-			text.Text = "25";
-			Raise(text, "OnKeyDown", new KeyEventArgs(Keys.Enter));
-			Assert.Equal(10m, number.Value);
-			Assert.Equal(1, changes);
+				text.Text = "25";
+				Raise(text, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+				Assert.Equal(10m, number.Value);
+				Assert.Equal(1, changes);
 
-			Raise(scroll, "OnScroll", new ScrollEventArgs(ScrollEventType.SmallDecrement, 0));
-			Assert.Equal(10m, number.Value);
-			Raise(scroll, "OnScroll", new ScrollEventArgs(ScrollEventType.SmallIncrement, 0));
-			Assert.Equal(9m, number.Value);
+				Raise(scroll, "OnScroll", new ScrollEventArgs(ScrollEventType.SmallDecrement, 0));
+				Assert.Equal(10m, number.Value);
+				Raise(scroll, "OnScroll", new ScrollEventArgs(ScrollEventType.SmallIncrement, 0));
+				Assert.Equal(9m, number.Value);
 
-			number.Value = 0;
-			Raise(scroll, "OnScroll", new ScrollEventArgs(ScrollEventType.SmallIncrement, 0));
-			Assert.Equal(0m, number.Value);
-			Raise(scroll, "OnScroll", new ScrollEventArgs(ScrollEventType.SmallDecrement, 0));
-			Assert.Equal(1m, number.Value);
+				number.Value = 0;
+				Raise(scroll, "OnScroll", new ScrollEventArgs(ScrollEventType.SmallIncrement, 0));
+				Assert.Equal(0m, number.Value);
+				Raise(scroll, "OnScroll", new ScrollEventArgs(ScrollEventType.SmallDecrement, 0));
+				Assert.Equal(1m, number.Value);
+			});
 		}
 	}
 }
