@@ -69,7 +69,8 @@ namespace CYBEVIO.CopDad
 
 		private void Copy(AppSettings settings)
 		{
-			m_Culture = settings.Culture;
+			// Made anew from its name: under Mono a deserialized CultureInfo has no culture data.
+			m_Culture = settings.Culture == null ? null : new CultureInfo(settings.Culture.Name);
 			bUsePass = settings.UsePassword;
 			PassVal = settings.PassValue;
 			// A loaded object without a signature leaves this object's current signature in place

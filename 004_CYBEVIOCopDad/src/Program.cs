@@ -3,12 +3,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
-using CYBEVIO.UtilityLibrary.Collections;
-using CYBEVIO.UtilityLibrary.Collections.Specialized;
-using CYBEVIO.UtilityLibrary.Data;
-using CYBEVIO.UtilityLibrary.Net;
 using CYBEVIO.UtilityLibrary.Win32;
-using CYBEVIO.UtilityLibrary.Xml;
 
 namespace CYBEVIO.CopDad
 {

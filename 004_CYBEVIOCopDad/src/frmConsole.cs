@@ -2,17 +2,13 @@ using System;
 using System.Windows.Forms;
 using System.IO;
 using System.Reflection;
-using CYBEVIO.UtilityLibrary.Runtime;
 using System.Globalization;
 using System.Threading;
 using Microsoft.Win32;
 
-using CYBEVIO.UtilityLibrary.Serialization;
-using CYBEVIO.UtilityLibrary.General.Support;
 using CYBEVIO.UtilityLibrary.General.Tools;
 using CYBEVIO.UtilityLibrary.Win32;
 using CYBEVIO.UtilityLibrary.Win32.UI;
-using CYBEVIO.UtilityLibrary.Win32.UI.WindowsForms;
 
 namespace CYBEVIO.CopDad
 {
@@ -129,6 +125,7 @@ namespace CYBEVIO.CopDad
 			
 			if (plugInColl.Count == 0)
 			{
+				UpdateLanguage();
 				MessageBox.Show(plugInsNotFound, "CopDad", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				// Application.Exit does not return early, so the rest of this method still runs,
 				// with an empty collection.

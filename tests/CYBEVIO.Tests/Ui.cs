@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -60,6 +61,8 @@ namespace CYBEVIO.Tests
 			ManualResetEvent done = new ManualResetEvent(false);
 			work.Add(delegate
 			{
+				// Each test starts in the culture that the console takes by default.
+				Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
 				try { test(); }
 				catch (Exception e) { error = e; }
 				done.Set();
@@ -94,9 +97,10 @@ namespace CYBEVIO.Tests
 			Assert.Equal(steps.Length, next);
 		}
 
+		// The last opened window of the type (one that an ended start left open comes before it).
 		public static T Find<T>() where T : Form
 		{
-			return Application.OpenForms.OfType<T>().FirstOrDefault();
+			return Application.OpenForms.OfType<T>().LastOrDefault();
 		}
 
 		// Takes the open message box's text into the list and closes it.
@@ -118,7 +122,7 @@ namespace CYBEVIO.Tests
 		{
 			return delegate
 			{
-				Application.OpenForms[0].BeginInvoke(action);
+				Application.OpenForms.Cast<Form>().Last(f => f.IsHandleCreated).BeginInvoke(action);
 				return true;
 			};
 		}
