@@ -46,6 +46,14 @@ namespace CYBEVIO.Cryptography
         }
 
         /// <summary>
+        /// Uses the given key pair for EncryptData(string) and DecryptData(string).
+        /// </summary>
+        public RSACrypt(RSAKeyStruct keyPair) : this()
+        {
+            this.keyPair = keyPair;
+        }
+
+        /// <summary>
         /// Retrieves the Private Key 
         /// </summary>
         public string RetreivePrivateKey(string privateKey1, string privateKey2, string tripleDESKey)
