@@ -220,7 +220,7 @@ namespace CYBEVIO.Tests
 			{
 				string folder = Sandbox.Fresh();
 				// The Windows installer isn't here: handing the package on fails to find it.
-				Win32Exception e = Assert.Throws<Win32Exception>(() => Start("/u=\"pkg.msi\""));
+				Assert.Throws<Win32Exception>(() => Start("/u=\"pkg.msi\""));
 				Assert.Empty(Application.OpenForms);
 				Assert.Empty(Directory.GetFileSystemEntries(folder));
 			});
