@@ -16,6 +16,8 @@ namespace CYBEVIO.CopDad.Server
 			RemotingServices.Marshal(server, SpyServer.ObjectUri);
 			server.ServiceStarted();
 			server.WaitForStop();
+			// StopServer returns to its client after this wakes: give its answer time to go out.
+			System.Threading.Thread.Sleep(1000);
 		}
 	}
 }
