@@ -94,10 +94,17 @@ namespace CYBEVIO.Tests
 			show();
 			timer.Stop();
 			timer.Dispose();
+			// Under Mono a quit posted before a loop ends it with its window still open, and
+			// Application.Exit posts a quit beside the closing main window's: none may reach the
+			// next test's loop.
+			foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+				form.Dispose();
+			for (int i = 0; i < 3; i++)
+				Application.DoEvents();
 			Assert.Equal(steps.Length, next);
 		}
 
-		// The last opened window of the type (one that an ended start left open comes before it).
+		// The last opened window of the type.
 		public static T Find<T>() where T : Form
 		{
 			return Application.OpenForms.OfType<T>().LastOrDefault();
