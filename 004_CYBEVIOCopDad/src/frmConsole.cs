@@ -457,6 +457,10 @@ namespace CYBEVIO.CopDad
 
 			about.GetType().InvokeMember("ShowDialog", System.Reflection.BindingFlags.InvokeMethod, null, about, new object[]{this});
 			about.GetType().InvokeMember("Dispose", System.Reflection.BindingFlags.InvokeMethod, null, about, null);
+			// Under Mono, an Application.Exit in the dialog closes the console but leaves its
+			// message loop running with no window: the program ends here.
+			if (IsDisposed)
+				Environment.Exit(0);
 		}
 
 		private void mnuHelp_Click(object sender, System.EventArgs e)
