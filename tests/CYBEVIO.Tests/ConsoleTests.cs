@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.Globalization;
@@ -213,40 +212,68 @@ namespace CYBEVIO.Tests
 			});
 		}
 
+		// Starts a program in a process of its own, in the given folder with its own registry.
+		static Process Child(string folder, string file, string arguments)
+		{
+			ProcessStartInfo info = new ProcessStartInfo(file, arguments);
+			info.UseShellExecute = false;
+			info.RedirectStandardOutput = true;
+			info.WorkingDirectory = folder;
+			info.EnvironmentVariables["MONO_IOMAP"] = "all";
+			info.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(folder, "registry");
+			return Process.Start(info);
+		}
+
+		// The console is started as the README starts it, from its own output folder.
+		static Process ConsoleChild(string folder, string arguments = "")
+		{
+			string bin = Path.GetDirectoryName(new Uri(typeof(frmConsole).Assembly.CodeBase).LocalPath).Replace(Path.Combine("tests", "CYBEVIO.Tests"), "004_CYBEVIOCopDad");
+			return Child(folder, Path.Combine(bin, "CYBEVIO.CopDad"), "\"" + Path.Combine(bin, "CYBEVIO.CopDad.exe") + "\" " + arguments);
+		}
+
 		[Fact]
 		public void APackageArgumentGoesToTheInstallerBeforeAnythingElse()
 		{
-			Ui.Run(() =>
+			string folder = Sandbox.Fresh();
+			// The installer's stand-in at the file-system root, the Windows system folder under Mono.
+			string installer = Path.Combine(Path.GetPathRoot(folder), "msiexec.exe");
+			bool placed = !File.Exists(installer);
+			if (placed)
+				File.Copy(new Uri(Assembly.Load("msiexec").CodeBase).LocalPath, installer);
+			try
 			{
-				string folder = Sandbox.Fresh();
-				// The Windows installer isn't here: handing the package on fails to find it.
-				Assert.Throws<Win32Exception>(() => Start("/u=\"pkg.msi\""));
-				Assert.Empty(Application.OpenForms);
-				Assert.Empty(Directory.GetFileSystemEntries(folder));
-			});
+				File.WriteAllText(Path.Combine(folder, "my pkg.msi"), "");
+				foreach (string[] packageAndLine in new[] { new[] { "my pkg.msi", "Installing " }, new[] { "none.msi", "This installation package could not be opened: " } })
+				{
+					Process console = ConsoleChild(folder, "\"/u=" + packageAndLine[0] + "\"");
+					System.Threading.Tasks.Task<string> output = console.StandardOutput.ReadToEndAsync();
+					Assert.True(console.WaitForExit(20000) && output.Wait(20000));
+					Assert.Equal(0, console.ExitCode);
+					Assert.Equal(packageAndLine[1] + Path.Combine(folder, packageAndLine[0]), output.Result.Trim());
+				}
+				// Mono runs the stand-in under the console's runtime, so it bears the console's process
+				// name until it is gone: wait, or the next start would take it for a running console.
+				Assert.True(System.Threading.SpinWait.SpinUntil(() => Process.GetProcessesByName("CYBEVIO.CopDad").Length == 0, 20000));
+				// No window and no settings: only the package is in the working folder.
+				Assert.Equal(new[] { "my pkg.msi" }, Directory.GetFileSystemEntries(folder).Select(Path.GetFileName));
+			}
+			finally
+			{
+				if (placed)
+					File.Delete(installer);
+			}
 		}
 
 		[Fact]
 		public void ASecondStartEndsAtOnce()
 		{
 			string folder = Sandbox.Fresh();
-			// The console is started as the README starts it, from its own output folder.
-			string bin = Path.GetDirectoryName(new Uri(typeof(frmConsole).Assembly.CodeBase).LocalPath).Replace(Path.Combine("tests", "CYBEVIO.Tests"), "004_CYBEVIOCopDad");
-			Func<string, string, Process> start = delegate(string file, string program)
-			{
-				ProcessStartInfo info = new ProcessStartInfo(file, "\"" + program + "\"");
-				info.UseShellExecute = false;
-				info.WorkingDirectory = folder;
-				info.EnvironmentVariables["MONO_IOMAP"] = "all";
-				info.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(folder, "registry");
-				return Process.Start(info);
-			};
-			Assert.True(start("mono", new Uri(Assembly.Load("Setup").CodeBase).LocalPath).WaitForExit(20000));
-			Process first = start(Path.Combine(bin, "CYBEVIO.CopDad"), Path.Combine(bin, "CYBEVIO.CopDad.exe"));
+			Assert.True(Child(folder, "mono", "\"" + new Uri(Assembly.Load("Setup").CodeBase).LocalPath + "\"").WaitForExit(20000));
+			Process first = ConsoleChild(folder);
 			try
 			{
 				System.Threading.Thread.Sleep(3000);
-				Process second = start(Path.Combine(bin, "CYBEVIO.CopDad"), Path.Combine(bin, "CYBEVIO.CopDad.exe"));
+				Process second = ConsoleChild(folder);
 				Assert.True(second.WaitForExit(20000));
 				Assert.Equal(0, second.ExitCode);
 				Assert.False(first.HasExited);
