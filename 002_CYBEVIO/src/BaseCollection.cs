@@ -13,6 +13,7 @@ namespace CYBEVIO
 	[Serializable]
 	public class BaseCollection : System.Collections.CollectionBase 
 	{
+		[NonSerialized]
 		private ItemAddEventHandler Added = null;
 
 		public event ItemAddEventHandler OnItemAdded
@@ -106,9 +107,11 @@ namespace CYBEVIO
 			try
 			{
 				IFormatter formatter = new BinaryFormatter();
-				Stream stream = new FileStream(fileName, FileMode.Create,FileAccess.Write, FileShare.None);
-				formatter.Serialize(stream, this);
-				stream.Close();
+				using (Stream stream = new FileStream(fileName, FileMode.Create,FileAccess.Write, FileShare.None))
+				{
+					formatter.Serialize(stream, this);
+					stream.Close();
+				}
 				return true;
 			}
 			catch
@@ -124,13 +127,14 @@ namespace CYBEVIO
 			try
 			{
 				IFormatter formatter = new BinaryFormatter();
-				Stream stream = new FileStream(fileName, FileMode.Open,FileAccess.Read, FileShare.Read);
-
-				BaseCollection o = (BaseCollection)formatter.Deserialize(stream);
-				this.List.Clear();
-				foreach(object obj in o)
-					this.List.Add(obj);
-				stream.Close();
+				using (Stream stream = new FileStream(fileName, FileMode.Open,FileAccess.Read, FileShare.Read))
+				{
+					BaseCollection o = (BaseCollection)formatter.Deserialize(stream);
+					this.List.Clear();
+					foreach(object obj in o)
+						this.List.Add(obj);
+					stream.Close();
+				}
 				return true;
 			}
 			catch

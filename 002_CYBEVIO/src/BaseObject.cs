@@ -29,7 +29,7 @@ namespace CYBEVIO
 		}
 		public void Save(string sFilePath)
 		{
-			this.Save(File.OpenWrite(sFilePath), true);
+			this.Save(File.Create(sFilePath), true);
 		}
 
 		public void Save(FileStream fs)
@@ -195,10 +195,11 @@ namespace CYBEVIO
 			try
 			{
 				IFormatter formatter = new BinaryFormatter();
-				Stream stream = new FileStream(fileName, FileMode.Create,FileAccess.Write, FileShare.None);
-
-				formatter.Serialize(stream, this);
-				stream.Close();
+				using (Stream stream = new FileStream(fileName, FileMode.Create,FileAccess.Write, FileShare.None))
+				{
+					formatter.Serialize(stream, this);
+					stream.Close();
+				}
 				return true;
 			}
 			catch
@@ -212,10 +213,12 @@ namespace CYBEVIO
 		protected Object DeSerializeFromFile(string fileName)
 		{
 			IFormatter formatter = new BinaryFormatter();
-			Stream stream = new FileStream(fileName, FileMode.Open,FileAccess.Read, FileShare.Read);
-			Object o = formatter.Deserialize(stream);
-			stream.Close();
-			return o;
+			using (Stream stream = new FileStream(fileName, FileMode.Open,FileAccess.Read, FileShare.Read))
+			{
+				Object o = formatter.Deserialize(stream);
+				stream.Close();
+				return o;
+			}
 		}
 	}
 }

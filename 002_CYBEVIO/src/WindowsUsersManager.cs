@@ -56,7 +56,7 @@ namespace CYBEVIO
 			//Look for local window users.
 			ManagementObjectSearcher managementSearcher = new ManagementObjectSearcher("SELECT * FROM Win32_UserAccount");
 			// The searcher is disposed once Get has returned, and the results are then enumerated
-			// from the collection.
+			// from the collection; each object is disposed after its turn, the collection after the loop.
 			ManagementObjectCollection collection = managementSearcher.Get();
 			managementSearcher.Dispose();
 			foreach (ManagementObject ob in collection)
@@ -159,7 +159,9 @@ namespace CYBEVIO
 						}
 					}
 				}
+				ob.Dispose();
 			}
+			collection.Dispose();
 			sidListKey.Close();
 			if (specialAccountKey != null)
 				specialAccountKey.Close();
@@ -253,13 +255,9 @@ namespace CYBEVIO
 						}
 					}
 				}
-				// The image is disposed right after the user is added, so the UserImage held by
-				// users from this path is already disposed.
-				if(userImage != null)
-				{
-					userImage.Dispose();
-				}
+				ob.Dispose();
 			}
+			collection.Dispose();
 			sidListKey.Close();
 			hklm.Close();
 			return winUsers;

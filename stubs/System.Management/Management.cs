@@ -43,7 +43,7 @@ namespace System.Management
 		}
 	}
 
-	public class ManagementObjectCollection : IEnumerable
+	public class ManagementObjectCollection : IEnumerable, IDisposable
 	{
 		private ManagementObject[] instances;
 
@@ -65,6 +65,10 @@ namespace System.Management
 		IEnumerator IEnumerable.GetEnumerator()
 		{
 			return GetEnumerator();
+		}
+
+		public void Dispose()
+		{
 		}
 
 		public class ManagementObjectEnumerator : IEnumerator
@@ -99,7 +103,7 @@ namespace System.Management
 		}
 	}
 
-	public class ManagementObject
+	public class ManagementObject : IDisposable
 	{
 		private Dictionary<string, string> values = new Dictionary<string, string>();
 
@@ -125,6 +129,10 @@ namespace System.Management
 		public PropertyDataCollection Properties
 		{
 			get { return new PropertyDataCollection(this); }
+		}
+
+		public void Dispose()
+		{
 		}
 	}
 

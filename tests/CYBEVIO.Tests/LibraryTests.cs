@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
@@ -25,6 +26,9 @@ namespace CYBEVIO.Tests
 		{
 			string file = Path.GetTempFileName();
 			LanguageCollection written = new LanguageCollection();
+			// A handler whose target can't be serialized is not saved with the collection.
+			int added = 0;
+			written.OnItemAdded += position => added++;
 			written.Add(new Language("English", "en-US", (int)Shortcut.CtrlE));
 			written.Add(new Language("French", "fr-FR", (int)Shortcut.CtrlF));
 			Assert.True(written.SerializeIntoFile(file));
@@ -59,6 +63,12 @@ namespace CYBEVIO.Tests
 			SystemData read = new SystemData();
 			read.Load(file + "3");
 			Assert.Equal(new object[] { "one", "two" }, read.StringData.ToArray());
+
+			// A shorter save over a longer one leaves none of the old bytes behind.
+			data.StringData.RemoveAt(1);
+			data.Save(file + "3");
+			read.Load(file + "3");
+			Assert.Equal(new object[] { "one" }, read.StringData.ToArray());
 		}
 
 		[Fact]
@@ -83,11 +93,15 @@ namespace CYBEVIO.Tests
 			string profiles = @"SOFTWARE\Microsoft\Windows NT\CurrentVersion\ProfileList\";
 			Registry.LocalMachine.CreateSubKey(profiles + "S-1").Close();
 			Registry.LocalMachine.CreateSubKey(profiles + "S-3").Close();
+			// Without MONO_IOMAP, Mono takes the pictures' Windows path for a file name in the working folder.
+			using (Bitmap picture = new Bitmap(4, 3))
+				picture.Save(@"C:\Documents and Settings\All Users\Application Data\Microsoft\User Account Pictures\ann.bmp");
 
 			WindowsUserCollection users = new WindowsUsersManager().RetrieveWindowsUsers();
 
 			Assert.Equal(new[] { "ann Ann A S-1 first True False", "bob  S-2  False False", "cy  S-3  True False" },
 				users.Cast<WindowsUser>().Select(u => string.Join(" ", u.Name, u.FullName, u.SID, u.Description, u.IsWelcomeScreenUser, u.IsSpecialUser)));
+			Assert.Equal(4, users[0].UserImage.Width);
 		}
 
 		[Fact]

@@ -226,6 +226,16 @@ namespace CYBEVIO.Cryptography
             {
                 throw new Exception("Data sent is Invalid");
             }
+            catch (ArgumentOutOfRangeException)
+            {
+                // No signature markers, or in the wrong order.
+                return false;
+            }
+            catch (FormatException)
+            {
+                // The signature between the markers is not Base64.
+                return false;
+            }
         }
 
 
