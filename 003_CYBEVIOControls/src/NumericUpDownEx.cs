@@ -112,7 +112,6 @@ namespace CYBEVIO.Controls
           catch
           {
           	txtNumeric.Text = minValue.ToString();
-          	if (ValueChangeEventHandler!=null)ValueChangeEventHandler(this, new EventArgs());
           }
           if (ValueChangeEventHandler!=null)ValueChangeEventHandler(this, new EventArgs());
           // Cleared so that leaving right after Enter does not raise the event again.
@@ -184,6 +183,7 @@ namespace CYBEVIO.Controls
       	// The event fires on leaving only after an edit or a clamp, so tabbing through unchanged
       	// does not raise it.
       	if ((launchValueChanged) && (ValueChangeEventHandler!=null))ValueChangeEventHandler (this, new EventArgs());
+      	launchValueChanged = false;
       }
 
       /// <summary>
@@ -320,8 +320,9 @@ namespace CYBEVIO.Controls
           {
           	maxValue = decimal.MaxValue;
           }
-          // Narrowing the range clamps the shown value, raising the event only when it moved.
-          if (decimal.Parse(txtNumeric.Text) > maxValue)
+          // Narrowing the range clamps the shown value, raising the event only when it moved. An
+          // empty box is left for Enter or leaving the field to fill.
+          if (decimal.TryParse(txtNumeric.Text, out decimal shown) && shown > maxValue)
           {
           	txtNumeric.Text = maxValue.ToString();
           	if (ValueChangeEventHandler!=null)ValueChangeEventHandler (this, new EventArgs());
@@ -349,8 +350,9 @@ namespace CYBEVIO.Controls
           {
           	minValue = decimal.MinValue;
           }
-          // Narrowing the range clamps the shown value, raising the event only when it moved.
-          if (decimal.Parse(txtNumeric.Text) < minValue)
+          // Narrowing the range clamps the shown value, raising the event only when it moved. An
+          // empty box is left for Enter or leaving the field to fill.
+          if (decimal.TryParse(txtNumeric.Text, out decimal shown) && shown < minValue)
           {
           	txtNumeric.Text = minValue.ToString();
           	if (ValueChangeEventHandler!=null)ValueChangeEventHandler (this, new EventArgs());

@@ -132,6 +132,12 @@ namespace CYBEVIO.Tests
 				Assert.Equal(0m, number.Value);
 				Raise(scroll, "OnScroll", new ScrollEventArgs(ScrollEventType.SmallDecrement, 0));
 				Assert.Equal(1m, number.Value);
+
+				// The range can be set while the box is empty.
+				text.Text = "";
+				number.Maximum = 5;
+				number.Minimum = 1;
+				Assert.Equal("", text.Text);
 			});
 		}
 	}
