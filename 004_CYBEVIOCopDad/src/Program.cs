@@ -50,7 +50,7 @@ namespace CYBEVIO.CopDad
             // installer even while another copy is open. Only the text between the first and
             // second '=' is used, and quotes are stripped before rewrapping the path.
             foreach (string arg in args) {
-                if (arg.Split('=')[0].ToLower() == "/u") {
+                if (arg.Split('=')[0].ToLower() == "/u" && arg.Contains("=")) {
                     string msi = Environment.GetFolderPath(Environment.SpecialFolder.System) + @"\msiexec.exe";
                     Process.Start(msi, "/i \"" + arg.Split('=')[1].Replace("\"", "") + "\"");
                     return;

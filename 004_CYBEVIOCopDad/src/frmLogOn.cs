@@ -136,7 +136,7 @@ namespace CYBEVIO.CopDad
 		{
 			MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();  // create the instance
 			string hashed = System.Text.Encoding.ASCII.GetString(
-				md5.ComputeHash(System.Text.Encoding.ASCII.GetBytes(txtPassPhrase.Text)));
+				md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(txtPassPhrase.Text)));
 
 			if(hashed == appSet.PassValue)
 			{

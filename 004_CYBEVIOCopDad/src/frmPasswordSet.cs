@@ -197,7 +197,7 @@ namespace CYBEVIO.CopDad
 				}
 				MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();  // create the instance
 				appSet.PassValue = System.Text.Encoding.ASCII.GetString(
-					md5.ComputeHash(System.Text.Encoding.ASCII.GetBytes(this.txtNewPass.Text)));
+					md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(this.txtNewPass.Text)));
 
 				md5.Clear();
 			}

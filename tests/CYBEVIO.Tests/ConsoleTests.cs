@@ -145,6 +145,12 @@ namespace CYBEVIO.Tests
 
 				Ui.Drive(() => Start(), Fill<frmLogOn>("btnLogOn", "txtPassPhrase", "secret"), () => Console() != null && Console().Visible, Exit());
 				Assert.Equal(2, messages.Count);
+
+				// A pass phrase with letters beyond ASCII is told from another of the same length.
+				Ui.Drive(() => Start(), Fill<frmLogOn>("btnLogOn", "txtPassPhrase", "secret"), Click(0, 0),
+					Fill<frmPasswordSet>("btnOK", "txtNewPass", "éclair", "txtConfirmNewPass", "éclair"), Exit());
+				Ui.Drive(() => Start(), Fill<frmLogOn>("btnLogOn", "txtPassPhrase", "àclair"), Ui.Message(messages));
+				Assert.Equal(3, messages.Count);
 			});
 		}
 
