@@ -201,7 +201,9 @@ namespace CYBEVIO.Screenspy.GUI
 		private void frmAbout_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
 			Graphics g=Graphics.FromHwnd(this.Handle);
-			g.DrawLine(new Pen(Color.LightGray,3),10,200,370,200);
+			Pen pen=new Pen(Color.LightGray,3);
+			g.DrawLine(pen,10,200,370,200);
+			pen.Dispose();
 			g.Dispose();
 		}
 
