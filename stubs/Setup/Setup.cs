@@ -1,7 +1,7 @@
-// Stand-in for the product's Windows installer. It registers the plug-in of part 006 where the
-// console looks for its plug-ins (frmConsole.appRegPath): its assembly's full path, its start
-// control and a help file path; and it writes the console's language list, langs.bin, into the
-// working folder, with the two languages of the console's Languages menu.
+// Stand-in for the product's Windows installer. It registers the plug-in CYBEVIO.Screenspy.GUI
+// where the console looks for its plug-ins (frmConsole.appRegPath): its assembly's full path, its
+// start control and a help file path; and it writes the console's language list, langs.bin, into
+// the working folder, with the two languages of the console's Languages menu.
 using System.IO;
 using System.Windows.Forms;
 using Microsoft.Win32;

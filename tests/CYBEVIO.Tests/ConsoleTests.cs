@@ -25,7 +25,7 @@ namespace CYBEVIO.Tests
 			return new ResourceManager("CYBEVIO.CopDad.CopDadString", typeof(frmConsole).Assembly).GetString(key, new CultureInfo(culture));
 		}
 
-		// The installer's stand-in registers the plug-in of part 006 and writes langs.bin.
+		// The installer's stand-in registers the plug-in CYBEVIO.Screenspy.GUI and writes langs.bin.
 		static void Install()
 		{
 			Assembly.Load("Setup").EntryPoint.Invoke(null, null);
@@ -233,7 +233,7 @@ namespace CYBEVIO.Tests
 		// The console is started as the README starts it, from its own output folder.
 		static Process ConsoleChild(string folder, string arguments = "")
 		{
-			string bin = Path.GetDirectoryName(new Uri(typeof(frmConsole).Assembly.CodeBase).LocalPath).Replace(Path.Combine("tests", "CYBEVIO.Tests"), "004_CYBEVIOCopDad");
+			string bin = Path.GetDirectoryName(new Uri(typeof(frmConsole).Assembly.CodeBase).LocalPath).Replace(Path.Combine("tests", "CYBEVIO.Tests"), "CYBEVIO.CopDad");
 			return Child(folder, Path.Combine(bin, "CYBEVIO.CopDad"), "\"" + Path.Combine(bin, "CYBEVIO.CopDad.exe") + "\" " + arguments);
 		}
 
