@@ -63,24 +63,24 @@ namespace CYBEVIO.CopDad
             string path = Environment.CurrentDirectory + @"\" + settingsFileName;
 
              if (File.Exists(path)) {
-                var _settings =new AppSettings();
+                var settings =new AppSettings();
                 try {
-                    _settings.DeSerializeFromFile(path);
+                    settings.DeSerializeFromFile(path);
                 }
                 catch {}
-                if (_settings == null) {
-                    _settings = new AppSettings();
+                if (settings == null) {
+                    settings = new AppSettings();
                 }
                 // The default culture is saved back so later starts read it from the file.
-                if (_settings.Culture==null) {
-                	_settings.Culture=new CultureInfo("en-US");
-                	_settings.SerializeIntoFile(path);
+                if (settings.Culture==null) {
+                	settings.Culture=new CultureInfo("en-US");
+                	settings.SerializeIntoFile(path);
                 }
                 // Only the first argument reaches the main window.
                 if (args.Length > 0)
-                	Application.Run(new frmConsole(path,args[0],_settings));
+                	Application.Run(new frmConsole(path,args[0],settings));
                 else
-                	Application.Run(new frmConsole(path,_settings));
+                	Application.Run(new frmConsole(path,settings));
              } else {
              	if (args.Length > 0)
                  	Application.Run(new frmConsole(path,args[0]));

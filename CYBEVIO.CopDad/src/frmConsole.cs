@@ -15,7 +15,7 @@ namespace CYBEVIO.CopDad
 	public class frmConsole : System.Windows.Forms.Form
 	{
 		const string appRegPath = @"Software\BranoTor\CopDad\10\";
-		private string selectdPrdct = null;
+		private string selectedProduct = null;
 		const string langFileName = @"langs.bin";
 		private bool doStart = true;
 
@@ -30,16 +30,16 @@ namespace CYBEVIO.CopDad
 		System.Collections.Hashtable hashHelp = new System.Collections.Hashtable();
 		System.Collections.Hashtable hashAbout = new System.Collections.Hashtable();
 
-		string[] avlLanguages;
+		string[] availableLanguages;
 		System.Windows.Forms.MenuItem mnuHelp;
 		System.Windows.Forms.MenuItem mnuLanguage;
 		System.Windows.Forms.MenuItem mnuPasswordSet;
-		System.Windows.Forms.MenuItem menuItem2;
+		System.Windows.Forms.MenuItem mnuFileSeparator;
 		System.Windows.Forms.TabControl tabCtrl;
 		System.Windows.Forms.TabPage tabPage1;
 		System.Windows.Forms.TabPage tabPage2;
 
-		object[] objArr;
+		object[] plugInControls;
 
 		System.Windows.Forms.TabPage[] tabPageArr;
 		string plugInsNotFound;
@@ -80,9 +80,9 @@ namespace CYBEVIO.CopDad
 			InitializeApplication();
 		}
 
-		public frmConsole(string settingsPath, string selectdPrdct, AppSettings settings)
+		public frmConsole(string settingsPath, string selectedProduct, AppSettings settings)
 		{
-			this.selectdPrdct = selectdPrdct;
+			this.selectedProduct = selectedProduct;
 			this.settingsPath = settingsPath;
 			InitializeComponent();
 			System.Threading.Thread.CurrentThread.CurrentCulture = settings.Culture;
@@ -99,9 +99,9 @@ namespace CYBEVIO.CopDad
 			}
 		}
 
-		public frmConsole(string settingsPath, string selectdPrdct)
+		public frmConsole(string settingsPath, string selectedProduct)
 		{
-			this.selectdPrdct = selectdPrdct;
+			this.selectedProduct = selectedProduct;
 			this.settingsPath = settingsPath;
 			InitializeComponent();
 			System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
@@ -175,7 +175,7 @@ namespace CYBEVIO.CopDad
 			}
 
 			MenuItem[] items = new MenuItem[col.Count];
-			avlLanguages = new string[col.Count];
+			availableLanguages = new string[col.Count];
 			int i = 0;
 			foreach (Language objLang in col)
 			{
@@ -183,7 +183,7 @@ namespace CYBEVIO.CopDad
 				items[i].Index = i;
 				items[i].Shortcut = (Shortcut)objLang.ShortCutValue;
 				items[i].Text = objLang.LanguageName;
-				avlLanguages[i] = objLang.LanguageName;
+				availableLanguages[i] = objLang.LanguageName;
 				items[i].Click += new System.EventHandler(this.mnuLanguageSelect_Click);
 				// Menu items are the keys, so the click handler can map its sender back to a
 				// culture. An unknown culture name makes the CultureInfo constructor throw.
@@ -200,9 +200,9 @@ namespace CYBEVIO.CopDad
 
 			tabCtrl.SuspendLayout();
 
-			// tabPageArr and objArr share the index k, one slot per plug-in.
+			// tabPageArr and plugInControls share the index k, one slot per plug-in.
 			this.tabPageArr = new TabPage[plugInColl.Count];
-			this.objArr = new object[plugInColl.Count];
+			this.plugInControls = new object[plugInColl.Count];
 
 			for(int i=0;i<tabPageArr.Length;i++)
 			{
@@ -221,7 +221,7 @@ namespace CYBEVIO.CopDad
 				{
 					// If the theme color query throws, the page falls back to the system control
 					// color.
-					this.tabPageArr[i].BackColor = CWindowsTheme.GetThemeColors(this.Handle, ControlTypes.TAB, (ColorRenderingFlags)3821, 1, 1);
+					this.tabPageArr[i].BackColor = CWindowsTheme.GetThemeColors(this.Handle, ControlTypes.TAB, ColorRenderingFlags.FILLCOLORHINT, 1, 1);
 				}
 				catch
 				{
@@ -238,21 +238,21 @@ namespace CYBEVIO.CopDad
 				// InvokeMember throws if any of these is missing.
 				Assembly newAssembly = Assembly.LoadFrom(i.AssemblyName);
 				Type newType = newAssembly.GetType(i.TypeName);
-				objArr[k] = Activator.CreateInstance(newType);
-				this.tabPageArr[k].Controls.Add((Control)objArr[k]);
+				plugInControls[k] = Activator.CreateInstance(newType);
+				this.tabPageArr[k].Controls.Add((Control)plugInControls[k]);
 				this.tabPageArr[k].Text = i.Name;
-				objArr[k].GetType().InvokeMember("BackColor", System.Reflection.BindingFlags.SetProperty, null, objArr[k], new object[]{this.tabPageArr[k].BackColor});
-				objArr[k].GetType().InvokeMember("Location", System.Reflection.BindingFlags.SetProperty, null, objArr[k], new object[]{new System.Drawing.Point(10,10)});
-				objArr[k].GetType().InvokeMember("Name", System.Reflection.BindingFlags.SetProperty, null, objArr[k], new object[]{i.Name});
-				objArr[k].GetType().InvokeMember("Size", System.Reflection.BindingFlags.SetProperty, null, objArr[k], new object[]{new System.Drawing.Size(420, 370)});				
+				plugInControls[k].GetType().InvokeMember("BackColor", System.Reflection.BindingFlags.SetProperty, null, plugInControls[k], new object[]{this.tabPageArr[k].BackColor});
+				plugInControls[k].GetType().InvokeMember("Location", System.Reflection.BindingFlags.SetProperty, null, plugInControls[k], new object[]{new System.Drawing.Point(10,10)});
+				plugInControls[k].GetType().InvokeMember("Name", System.Reflection.BindingFlags.SetProperty, null, plugInControls[k], new object[]{i.Name});
+				plugInControls[k].GetType().InvokeMember("Size", System.Reflection.BindingFlags.SetProperty, null, plugInControls[k], new object[]{new System.Drawing.Size(420, 370)});				
 				// cnt carries on from the tab pages. With 3 plug-ins the pages get 0 to 2 and the
 				// plug-in controls get 3 to 5.
-				objArr[k].GetType().InvokeMember("TabIndex", System.Reflection.BindingFlags.SetProperty, null, objArr[k], new object[]{cnt++});
-				objArr[k].GetType().InvokeMember("Anchor", System.Reflection.BindingFlags.SetProperty, null, objArr[k], new object[]{AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right | AnchorStyles.Bottom});
-				objArr[k].GetType().InvokeMember("UpdateLanguage", System.Reflection.BindingFlags.InvokeMethod, null, objArr[k], null);
+				plugInControls[k].GetType().InvokeMember("TabIndex", System.Reflection.BindingFlags.SetProperty, null, plugInControls[k], new object[]{cnt++});
+				plugInControls[k].GetType().InvokeMember("Anchor", System.Reflection.BindingFlags.SetProperty, null, plugInControls[k], new object[]{AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right | AnchorStyles.Bottom});
+				plugInControls[k].GetType().InvokeMember("UpdateLanguage", System.Reflection.BindingFlags.InvokeMethod, null, plugInControls[k], null);
 				// The product name is matched case-insensitively, and the last match wins. With no
 				// match the first tab stays selected.
-				if (selectdPrdct != null && selectdPrdct.ToLower() == i.Name.ToLower())
+				if (selectedProduct != null && selectedProduct.ToLower() == i.Name.ToLower())
 				{
 					tabCtrl.SelectedIndex = k;
 				}
@@ -315,7 +315,7 @@ namespace CYBEVIO.CopDad
 			this.mainMenu = new System.Windows.Forms.MainMenu();
 			this.mnuFile = new System.Windows.Forms.MenuItem();
 			this.mnuPasswordSet = new System.Windows.Forms.MenuItem();
-			this.menuItem2 = new System.Windows.Forms.MenuItem();
+			this.mnuFileSeparator = new System.Windows.Forms.MenuItem();
 			this.mnuExit = new System.Windows.Forms.MenuItem();
 			this.mnuLanguage = new System.Windows.Forms.MenuItem();
 			this.mnuEnglish = new System.Windows.Forms.MenuItem();
@@ -368,7 +368,7 @@ namespace CYBEVIO.CopDad
 			this.mnuFile.Index = 0;
 			this.mnuFile.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																				   this.mnuPasswordSet,
-																				   this.menuItem2,
+																				   this.mnuFileSeparator,
 																				   this.mnuExit});
 			this.mnuFile.Text = "File";
 			// 
@@ -378,16 +378,16 @@ namespace CYBEVIO.CopDad
 			this.mnuPasswordSet.Text = "Password Settings";
 			this.mnuPasswordSet.Click += new System.EventHandler(this.mnuPasswordSet_Click);
 			// 
-			// menuItem2
+			// mnuFileSeparator
 			// 
-			this.menuItem2.Index = 1;
-			this.menuItem2.Text = "-";
+			this.mnuFileSeparator.Index = 1;
+			this.mnuFileSeparator.Text = "-";
 			// 
 			// mnuExit
 			// 
 			this.mnuExit.Index = 2;
 			this.mnuExit.Text = "Exit";
-			this.mnuExit.Click += new System.EventHandler(this.menuItem2_Click);
+			this.mnuExit.Click += new System.EventHandler(this.mnuExit_Click);
 			// 
 			// mnuLanguage
 			// 
@@ -435,7 +435,7 @@ namespace CYBEVIO.CopDad
 		}
 		#endregion
 
-		private void menuItem2_Click(object sender, System.EventArgs e)
+		private void mnuExit_Click(object sender, System.EventArgs e)
 		{
 			Application.Exit();
 		}
@@ -501,7 +501,7 @@ namespace CYBEVIO.CopDad
 			System.Threading.Thread.CurrentThread.CurrentUICulture = System.Threading.Thread.CurrentThread.CurrentCulture;
 			
 			// Every plug-in control is re-localized before the form's own strings are.
-			foreach (object i in objArr)
+			foreach (object i in plugInControls)
 			{
 				i.GetType().InvokeMember("UpdateLanguage", System.Reflection.BindingFlags.InvokeMethod, null, i, null);
 			}
@@ -518,10 +518,10 @@ namespace CYBEVIO.CopDad
 				mnuLanguage.Text = resources.GetString("frmConsole.mnuLanguage");
 				for (int i = 0; i < mnuLanguage.MenuItems.Count; i++)
 				{
-					// avlLanguages lines up with mnuLanguage.MenuItems by index because
+					// availableLanguages lines up with mnuLanguage.MenuItems by index because
 					// InitializeMenu fills both from the same collection in the same order. Each
 					// language name is also the resource key for its localized text.
-					mnuLanguage.MenuItems[i].Text = resources.GetString(avlLanguages[i]);
+					mnuLanguage.MenuItems[i].Text = resources.GetString(availableLanguages[i]);
 				}
 				mnuExit.Text = resources.GetString("frmConsole.mnuExit");
 				mnuPasswordSet.Text = resources.GetString("frmConsole.mnuPasswordSet");
@@ -621,7 +621,7 @@ namespace CYBEVIO.CopDad
 					{
 						foreach (TabPage pg in this.tabPageArr)
 						{
-							pg.BackColor = CWindowsTheme.GetThemeColors(this.Handle, ControlTypes.TAB, (ColorRenderingFlags)3821, 1, 1);
+							pg.BackColor = CWindowsTheme.GetThemeColors(this.Handle, ControlTypes.TAB, ColorRenderingFlags.FILLCOLORHINT, 1, 1);
 						}
 					}
 					catch

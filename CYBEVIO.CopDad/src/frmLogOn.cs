@@ -113,8 +113,6 @@ namespace CYBEVIO.CopDad
 		{
 			try
 			{
-				System.Globalization.CultureInfo currentCultureInfo = System.Threading.Thread.CurrentThread.CurrentCulture;
-				
 				System.Resources.ResourceManager resManager = 
 				
 					new System.Resources.ResourceManager("CYBEVIO.CopDad.CopDadString",
