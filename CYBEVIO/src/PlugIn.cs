@@ -274,7 +274,7 @@ namespace CYBEVIO
 		/// Adds a PlugIn object to the collection.
 		/// </summary>
 		/// <param name="item">PlugIn object to add</param>
-		new public int Add( PlugIn item ) { return base.Add ((object) item);}
+		new public int Add( PlugIn item ) { return base.Add (item);}
 
 		/// <summary>
 		/// Determines if the item exists in the collection

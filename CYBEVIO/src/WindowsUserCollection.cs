@@ -27,7 +27,7 @@ namespace CYBEVIO
 		/// Adds a WindowsUser object to the collection.
 		/// </summary>
 		/// <param name="item">WindowsUser object to add</param>
-		new public int Add( WindowsUser item ) { return base.Add ((object) item);}
+		new public int Add( WindowsUser item ) { return base.Add (item);}
 
 		/// <summary>
 		/// Determines if the item exists in the collection

@@ -113,8 +113,7 @@ namespace CYBEVIO.Cryptography
             if ((dataToDecrypt.Length > 0) && (keyPair.privateKey.Length > 0))
             {
                 RSAEncryptor.FromXmlString(keyPair.privateKey);
-                string plainText = ByteArrayToText(RSAEncryptor.Decrypt(Convert.FromBase64String(dataToDecrypt), false));
-                return plainText;
+                return ByteArrayToText(RSAEncryptor.Decrypt(Convert.FromBase64String(dataToDecrypt), false));
             }
             throw new Exception("Empty String exception");
         }
@@ -130,8 +129,7 @@ namespace CYBEVIO.Cryptography
             if ((dataToDecrypt.Length > 0) && (CryptoKey.Length > 0))
             {
                 RSAEncryptor.FromXmlString(CryptoKey);
-                string plainText = ByteArrayToText(RSAEncryptor.Decrypt(Convert.FromBase64String(dataToDecrypt), false));
-                return plainText;
+                return ByteArrayToText(RSAEncryptor.Decrypt(Convert.FromBase64String(dataToDecrypt), false));
             }
             throw new Exception("Empty String exception");
         }
@@ -147,8 +145,7 @@ namespace CYBEVIO.Cryptography
                 {
                     RSAEncryptor.FromXmlString(privateKey);
                     byte[] binarySignedData = RSAEncryptor.SignData(TextToByteArray(dataToSign), new SHA1CryptoServiceProvider());
-                    string SignedData = dataToSign + "<RS>" + Convert.ToBase64String(binarySignedData) + "</RS>";
-                    return SignedData;
+                    return dataToSign + "<RS>" + Convert.ToBase64String(binarySignedData) + "</RS>";
                 }
                 throw new Exception("Empty String exception");
             }
@@ -248,8 +245,7 @@ namespace CYBEVIO.Cryptography
         {
             if (aText.Length > 0)
             {
-                byte[] encodedText = Encoding.Unicode.GetBytes(aText);
-                return encodedText;
+                return Encoding.Unicode.GetBytes(aText);
             }
             throw new Exception("Empty String Exception");
         }
