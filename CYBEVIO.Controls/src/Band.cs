@@ -217,12 +217,12 @@ namespace CYBEVIO.Controls
 
 		private void AddBandItem(BandItem newItem)
 		{
-			int xCor=5;
+			int margin=5;
 
 			if(isSmallBandItem)
-				xCor=2;
+				margin=2;
 			else
-				xCor=5;
+				margin=5;
 		
 			pnlItems.SuspendLayout();
 			this.SuspendLayout();
@@ -235,10 +235,10 @@ namespace CYBEVIO.Controls
 
 			// Each item takes its height plus a margin above and below. Three large items give
 			// 3*60 + 3*(5*2) = 210.
-			pnlItems.Size=new System.Drawing.Size(pnlItems.Width,itemColl.Count*newItem.Height+itemColl.Count*(xCor*2));
+			pnlItems.Size=new System.Drawing.Size(pnlItems.Width,itemColl.Count*newItem.Height+itemColl.Count*(margin*2));
 			// One item slot is subtracted from the panel height. Three large items give 210 -
 			// (5+60+5) = 140.
-			vScrollItems.Maximum=pnlItems.Height-(xCor+newItem.Height+xCor);
+			vScrollItems.Maximum=pnlItems.Height-(margin+newItem.Height+margin);
 			newItem.BackColor=Color.Transparent;
 
 			newItem.ShowSelection=showSelected;
@@ -246,9 +246,9 @@ namespace CYBEVIO.Controls
 			// Each item is placed below the previous item's Top, so items must be added in
 			// collection order. For large items the tops are 5, 75, 145.
 			if(itemColl.IndexOf(newItem)>0)
-				newItem.Location=new System.Drawing.Point(xCor,itemColl[itemColl.IndexOf(newItem)-1].Top+newItem.Height+(xCor*2));
+				newItem.Location=new System.Drawing.Point(margin,itemColl[itemColl.IndexOf(newItem)-1].Top+newItem.Height+(margin*2));
 			else
-				newItem.Location=new System.Drawing.Point(xCor,xCor);
+				newItem.Location=new System.Drawing.Point(margin,margin);
 			
 			newItem.Name="itemName"+counter.ToString();
 			newItem.TabIndex=itemColl.Count+1;

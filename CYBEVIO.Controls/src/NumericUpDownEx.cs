@@ -87,7 +87,7 @@ namespace CYBEVIO.Controls
           this.Controls.Add(this.txtNumeric);
           this.Name = "NumericUpDownEx";
           this.Size = new System.Drawing.Size(152, 20);
-          this.Resize += new System.EventHandler(this.UserControl1_Resize);
+          this.Resize += new System.EventHandler(this.NumericUpDownEx_Resize);
 
           this.ResumeLayout(false);
       }
@@ -152,7 +152,7 @@ namespace CYBEVIO.Controls
         }
       }
 
-      private void UserControl1_Resize(object sender, System.EventArgs e)
+      private void NumericUpDownEx_Resize(object sender, System.EventArgs e)
       {
           // Height is held at 20 to match the text box and scroll bar.
           if (this.Height != 20){

@@ -134,7 +134,7 @@ namespace CYBEVIO.Screenspy.GUI
 			this.lnkLblWebSite.TabStop = true;
 			this.lnkLblWebSite.Text = "http://www.contosolabs.example";
 			this.lnkLblWebSite.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
-			this.lnkLblWebSite.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabel1_LinkClicked);
+			this.lnkLblWebSite.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkLblWebSite_LinkClicked);
 			// 
 			// btnRegister
 			// 
@@ -215,7 +215,7 @@ namespace CYBEVIO.Screenspy.GUI
 		private delegate void delResult(byte[] res,object val);
 		
 
-		private void linkLabel1_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
+		private void lnkLblWebSite_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
 			try
 			{
